@@ -148,4 +148,21 @@ public partial class cgTriggerObject : MonoBehaviour
         }
 
     }
+
+    /// <summary>
+    /// While the player is within TriggerDistance, turns toward activeWayPoint and pushes the object
+    /// along its route at speed; farther away the push is zeroed.
+    /// </summary>
+    public void ForceUpdate()
+    {
+        Vector3 relativeForce = constantForce.relativeForce;
+        relativeForce.x = 0;
+        relativeForce.z = 0.0f;
+        if (frontObjectDistance < TriggerDistance)
+        {
+            transform.LookAt(new Vector3(activeWayPoint.x, transform.position.y, activeWayPoint.z));
+            relativeForce.z = speed;
+        }
+        constantForce.relativeForce = relativeForce;
+    }
 }
