@@ -105,6 +105,13 @@ public class cgDacota3D : MonoBehaviour
 			Scenario_sequence[i] =string.Empty;
 		}
 	}
+
+	// Runs the start-up one stage at a time until it ends.
+	public void Update ()
+	{
+		if (dacotaMode == 0)
+			phaseInialisation ();
+	}
 	//************************************************
 	// analyse les actions a faire à l'initialisation
 	//************************************************
