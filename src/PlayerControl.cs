@@ -74,8 +74,8 @@ public class PlayerControl : MonoBehaviour {
 
     public int wheelType;
 
-    public int Sideway_friction_factor = 1;
-    public int Forward_friction_factor = 1;
+    public float Sideway_friction_factor = 1;
+    public float Forward_friction_factor = 1;
 
     public Vector3 carmeshposition;
     private bool audioEngineSet = false;
@@ -322,13 +322,11 @@ public class PlayerControl : MonoBehaviour {
                                 break;
 
                             case "Forward_friction_factor":
-                                // Friction factors are truncated to whole numbers, so a stiffness
-                                // of 0.8 becomes 0 and the wheel loses that grip entirely.
-                                Forward_friction_factor = (int)Convert.ToSingle(param[1]);
+                                Forward_friction_factor = Convert.ToSingle(param[1]);
                                 break;
 
                             case "Sideway_friction_factor":
-                                Sideway_friction_factor = (int)Convert.ToSingle(param[1]);
+                                Sideway_friction_factor = Convert.ToSingle(param[1]);
                                 break;
 
                             case "Axis_Torque":
@@ -506,16 +504,15 @@ public class PlayerControl : MonoBehaviour {
     /// </summary>
     public string FormatTime(object time)                                
     {
-        // Convert.ToInt32 rounds to nearest with halves to even rather than truncating, so 59.6
-        // gives 60 and shows as "01:00.6" instead of "00:59.6".
-        var timeInt = Convert.ToInt32(time);
+        // The time is rounded once, to tenths, and the minutes, seconds and tenth digit all come
+        // from that value, so 59.6 shows as "00:59.6".
+        var timeInt = Convert.ToInt32(Convert.ToDouble(time) * 10);
         // Minutes are not capped, so 6000 seconds shows as "100:00.0".
-        int min = timeInt / 60;
-        int sec = timeInt % 60;
-        // The tenth digit is the rounded value times ten modulo 10, e.g. 83.46 gives 835 and then
+        int min = timeInt / 600;
+        int sec = timeInt / 10 % 60;
+        // The tenth digit is the last digit of the tenths, e.g. 83.46 gives 835 tenths and so
         // 5; negative times give a negative digit.
-        int frac = Convert.ToInt32(Convert.ToDouble(time) * 10);
-        frac = frac % 10;
+        int frac = timeInt % 10;
 
 
         // "d2" pads to at least two digits, so 5 becomes "05".

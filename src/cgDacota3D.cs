@@ -720,11 +720,11 @@ public class cgDacota3D : MonoBehaviour
 	
 	public string FormatTime (object time)
 	{
-		// Convert.ToInt32 rounds to the nearest integer instead of truncating. For example, 125.37
-		// gives 02:05, and the fraction gives 1254 % 10 = 4, so "02:05.4".
-		int minutes = System.Convert.ToInt32 (time) / 60; 
-		int seconds = System.Convert.ToInt32 (time) % 60;
+		// The time is rounded once, to tenths, and everything comes from that value. For example,
+		// 125.37 gives 1254 tenths: 02:05, and the fraction 1254 % 10 = 4, so "02:05.4".
 		int fraction = System.Convert.ToInt32 (System.Convert.ToSingle (time) * 10); 
+		int minutes = fraction / 600; 
+		int seconds = fraction / 10 % 60;
 		fraction = fraction % 10;
 		string timeText = minutes.ToString ("d2") + ":" + seconds.ToString ("d2") + ("." + fraction);
 		return timeText;

@@ -124,12 +124,11 @@ public class cgPlotter : MonoBehaviour
 				}
 				else if (count == 7)
 				{
-					// The total counts every seven-field line, including ones with another tag or
-					// an out-of-range type, so the reported total can exceed what the file
-					// actually describes.
-					nb_pt_Object++;
+					// The total counts every ObjectPoint line, including ones with an out-of-range
+					// type, as the eight-field branch counts only its own kinds.
 					if (parts[0] != "ObjectPoint:")
 						continue;
+					nb_pt_Object++;
 					// File types are 1-based and the prefab arrays 0-based; type 1 maps to
 					// Obj_Pt[0]. Convert.ToUInt16 throws on a negative or non-numeric field rather
 					// than skipping the line.
