@@ -69,19 +69,13 @@ namespace UnityEngine
 				script.started = true;
 				Call(script, "Start");
 			}
+			foreach (var step in new[] { "FixedUpdate", "Update", "LateUpdate", "OnGUI" })
+				CallEnabled(scripts, step);
 			// As in the engine, OnGUI runs for the input event, then again to repaint: the repaint is kept.
-			foreach (var step in new[] { "FixedUpdate", "Update", "LateUpdate", "OnGUI", "Repaint" })
-			{
-				if (step == "Repaint")
-				{
-					GUI.drawn.Clear();
-					GUI.selection = null;
-					GUI.click = false;
-				}
-				foreach (var script in scripts)
-					if (script.enabled && !script.destroyed)
-						Call(script, step == "Repaint" ? "OnGUI" : step);
-			}
+			GUI.drawn.Clear();
+			GUI.selection = null;
+			GUI.click = false;
+			CallEnabled(scripts, "OnGUI");
 			Input.EndFrame();
 			if (pendingLevel != null)
 			{
@@ -89,6 +83,13 @@ namespace UnityEngine
 				pendingLevel = null;
 				LoadLevel(level);
 			}
+		}
+
+		static void CallEnabled(List<MonoBehaviour> scripts, string method)
+		{
+			foreach (var script in scripts)
+				if (script.enabled && !script.destroyed)
+					Call(script, method);
 		}
 
 		public static void Run(float seconds)
