@@ -343,7 +343,7 @@ public class cgPlotter : MonoBehaviour
 			UnityEngine.Object.Destroy(StreetLight);
 		}
 		debug_info = "Plotter Create\n";
-		debug_info = debug_info + "Line read:" + nb_line.ToString();
+		debug_info = debug_info + "Line read:" + nb_line.ToString() + "\n";
 		debug_info = debug_info + "Point Object: " + nb_pt_Object.ToString() + "/" + nb_pt_Object_load.ToString() + "\n";
 		debug_info = debug_info + "Line Object: " + nb_line_object.ToString() + "/" + nb_line_object_load.ToString() + "\n";
 		debug_info = debug_info + "StreetLight: " + nb_street_light.ToString() + "/" + nb_street_light_load.ToString() + "\n";

@@ -18,7 +18,7 @@ public class SceneryTests
 		Console.SetOut(log);
 		try { Sim.Vienna(6.5f); }
 		finally { Console.SetOut(console); }
-		Assert.Contains("Plotter Create\nLine read:20Point Object: 2/2\nLine Object: 2/2\nStreetLight: 2/1\n"
+		Assert.Contains("Plotter Create\nLine read:20\nPoint Object: 2/2\nLine Object: 2/2\nStreetLight: 2/1\n"
 			+ "OtherObject: 1/1\nTraffic_Light: 4/4\nTraffic_Sign: 2/2\n", log.ToString());
 		Assert.False(Shown("Obj_Pt_id_1"));
 		Assert.True(Shown("Obj_Pt_id_2"));

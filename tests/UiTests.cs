@@ -104,7 +104,8 @@ public class UiTests
 			master.ReceiveTimeout = 5000;
 			var reader = new StreamReader(master.GetStream());
 			Assert.Equal("Plotter Create", reader.ReadLine());
-			Assert.Equal("Line read:20Point Object: 2/2", reader.ReadLine());
+			Assert.Equal("Line read:20", reader.ReadLine());
+			Assert.Equal("Point Object: 2/2", reader.ReadLine());
 			string line;
 			while ((line = reader.ReadLine()) != ";0;0;0")
 				Assert.NotNull(line);
