@@ -296,7 +296,7 @@ public class cgDacota3D : MonoBehaviour
 		
 		// Past the end, the index rewinds and 22 is returned instead of an id read from the
 		// string.
-		if (current_screen_sequence * 3 > ((string)Screen_sequence[sequence]).Length)
+		if (current_screen_sequence * 3 + 2 > ((string)Screen_sequence[sequence]).Length)
 		{
 			current_screen_sequence = 0;
 			return 22;
@@ -311,14 +311,14 @@ public class cgDacota3D : MonoBehaviour
 	
 	public int GetNextScenario ()
 	{
-		// Outside orders 1 to 30, this returns scenario 0 and the sequence index is left
-		// unchanged.
-		if ((scenarioOrder < 1) || (scenarioOrder > 30))
+		// Outside orders 1 to 30, or for an order with an empty sequence, this returns scenario 0
+		// and the sequence index is left unchanged.
+		if ((scenarioOrder < 1) || (scenarioOrder > 30) || (((string)Scenario_sequence[scenarioOrder]).Length < 2))
 		{
 			return 0;
 		}
 		
-		if (current_scenario_sequence * 3 > ((string)Scenario_sequence[scenarioOrder]).Length)
+		if (current_scenario_sequence * 3 + 2 > ((string)Scenario_sequence[scenarioOrder]).Length)
 			current_scenario_sequence = 0;
 		
 		object pointArray = ((string)Scenario_sequence[scenarioOrder]).Substring (current_scenario_sequence * 3, 2);

@@ -121,6 +121,9 @@ public class cgWayPoint : MonoBehaviour
 			{
 				case "Car":
 				
+					// As in GetInitPosition, a route with no points gives the origin.
+					if (Waypoint_Object_nb_waypoint[Object_Id] == 0)
+						return new Vector3(0, 0, 0);
 					Waypoint_Object_current_waypoint[Object_Id] = Waypoint_Object_current_waypoint[Object_Id] + 1;
 					// Each chain entry is a 4-digit waypoint id plus a space, so entry n starts at
 					// n*5; for the chain "0012 0007 " entry 1 is at 5 and reads "0007".
@@ -147,6 +150,8 @@ public class cgWayPoint : MonoBehaviour
 					}
 				case "Human":
 				
+					if (Human_Waypoint_Object_nb_waypoint[Object_Id] == 0)
+						return new Vector3(0, 0, 0);
 					Human_Waypoint_Object_current_waypoint[Object_Id] = Human_Waypoint_Object_current_waypoint[Object_Id] + 1;
 					temp = Human_Waypoint_Object_current_waypoint[Object_Id] * 5;
 					if (temp < ((string) Human_Waypoint_Object[Object_Id]).Length)

@@ -83,6 +83,9 @@ public class SceneryTests
 		Assert.Equal(new Vector3(30, 0.01f, 30), cgWayPoint.GetNextWayPoint("Car", 2));
 		Assert.Equal(new Vector3(-10, 0.01f, -30), cgWayPoint.GetNextWayPoint("Car", 2));
 		Assert.Equal(new Vector3(25, 0.01f, 20), cgWayPoint.GetNextWayPoint("Human", 5));
+		// Like GetInitPosition, an id with no route gives the origin.
+		Assert.Equal(Vector3.zero, cgWayPoint.GetNextWayPoint("Car", 4));
+		Assert.Equal(Vector3.zero, cgWayPoint.GetNextWayPoint("Human", 6));
 		Assert.False(Sim.Get<cgWayPoint>("Waypoint").Dynamic_Object[2]);
 	}
 

@@ -188,6 +188,15 @@ public class StartUpTests
 		cgDacota3D.scenarioOrder = 0;
 		Assert.Equal(0, Dacota.GetNextScenario());
 		Assert.Equal(1, cgDacota3D.current_scenario_sequence);
+		// A sequence that ends with its separator ends there; an empty slot gives 22 or scenario 0.
+		cgDacota3D.Screen_sequence[1] = "30_23_";
+		cgDacota3D.Scenario_sequence[2] = "02_03_";
+		cgDacota3D.current_screen_sequence = cgDacota3D.current_scenario_sequence = 0;
+		cgDacota3D.scenarioOrder = 2;
+		Assert.Equal(new[] { 2, 3, 2 }, Enumerable.Range(0, 3).Select(_ => Dacota.GetNextScenario()));
+		Assert.Equal(new[] { 30, 23, 22 }, Enumerable.Range(0, 3).Select(_ => Dacota.GetNextScreen()));
+		cgDacota3D.Screen_sequence[1] = cgDacota3D.Scenario_sequence[2] = string.Empty;
+		Assert.Equal((22, 0), (Dacota.GetNextScreen(), Dacota.GetNextScenario()));
 	}
 
 	[Fact]
