@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.IO;
 using System;
+using System.Globalization;
 
 [System.Serializable]
 public class PlayerControl : MonoBehaviour {
@@ -171,11 +172,10 @@ public class PlayerControl : MonoBehaviour {
                         {
 
                             case "autoCarMotor":
-                                // Convert.ToSingle uses the current culture, so a value written
-                                // with a dot can fail or parse differently where the decimal
-                                // separator is a comma; a bad value throws and stops the whole
+                                // Values are read with a dot as the decimal separator, whatever
+                                // the machine's culture; a bad value throws and stops the whole
                                 // read.
-                                temp_f = Convert.ToSingle(param[1]);
+                                temp_f = Convert.ToSingle(param[1], CultureInfo.InvariantCulture);
                                 // GameObject.Find returns null when no active object is named
                                 // R_AutoCar, and the next line then throws, aborting the rest of
                                 // the file.
@@ -183,7 +183,7 @@ public class PlayerControl : MonoBehaviour {
                                 R_AutoCar.GetComponent<cgVehicule>().wheelForce = temp_f;
                                 break;
                             case "autoCarVolume":
-                                temp_f = Convert.ToSingle(param[1]);
+                                temp_f = Convert.ToSingle(param[1], CultureInfo.InvariantCulture);
                                 var R_AutoCar2 = GameObject.Find("R_AutoCar");
                                 AudioSource[] tempas = R_AutoCar2.GetComponentsInChildren<AudioSource>();
                                 foreach (AudioSource tempas2 in tempas)
@@ -192,7 +192,7 @@ public class PlayerControl : MonoBehaviour {
                                 }
                                 break;
                             case "autoCarPitch":
-                                temp_f = Convert.ToSingle(param[1]);
+                                temp_f = Convert.ToSingle(param[1], CultureInfo.InvariantCulture);
                                 var R_AutoCar3 = GameObject.Find("R_AutoCar");
                                 AudioSource[] tempas3 = R_AutoCar3.GetComponentsInChildren<AudioSource>();
                                 foreach (AudioSource tempas4 in tempas3)
@@ -214,84 +214,84 @@ public class PlayerControl : MonoBehaviour {
                             case "Mono_racing_axe":
                                 // Integer settings are parsed as float then truncated, so "2.9"
                                 // becomes 2 and "-0.5" becomes 0.
-                                Mono_racing_axe = (int)Convert.ToSingle(param[1]);
+                                Mono_racing_axe = (int)Convert.ToSingle(param[1], CultureInfo.InvariantCulture);
                                 // Only 2 and 3 are accepted; any other value falls back to 2.
                                 if (Mono_racing_axe < 2 || Mono_racing_axe > 3) Mono_racing_axe = 2;
                                 break;
 
                                 // Blinker_Duration= Total Time for pilot to switch a blinker from left to right. While this value is reached pilot may toggle blinkers several times without doing anything.
                             case "Blinker_Duration": 
-                                Blinker_Duration = Convert.ToSingle(param[1]);
+                                Blinker_Duration = Convert.ToSingle(param[1], CultureInfo.InvariantCulture);
                                 break;
                             case "Blinker_tempo_decal": 
-                                Blinker_tempo_decal = Convert.ToSingle(param[1]);
+                                Blinker_tempo_decal = Convert.ToSingle(param[1], CultureInfo.InvariantCulture);
                                 break;
 
                             case "Field_of_view":
-                                cam.fieldOfView = Convert.ToSingle(param[1]);
+                                cam.fieldOfView = Convert.ToSingle(param[1], CultureInfo.InvariantCulture);
                                 break;
                             case "farClipPlane":
-                                cam.farClipPlane = Convert.ToSingle(param[1]);
+                                cam.farClipPlane = Convert.ToSingle(param[1], CultureInfo.InvariantCulture);
                                 break;
                             case "nearClipPlane":
-                                cam.nearClipPlane = Convert.ToSingle(param[1]);
+                                cam.nearClipPlane = Convert.ToSingle(param[1], CultureInfo.InvariantCulture);
                                 break;
 
                             case "autoCarHeadY":
-                                float autoCarHeadY = Convert.ToSingle(param[1]);
+                                float autoCarHeadY = Convert.ToSingle(param[1], CultureInfo.InvariantCulture);
                                 Vector3 tempVectAutoCar = autoCarHead.localPosition;
                                 tempVectAutoCar.y = autoCarHeadY;
                                 autoCarHead.localPosition = tempVectAutoCar;
                                 break;
                             case "CarHeadY":
-                                float carHeadY = Convert.ToSingle(param[1]);
+                                float carHeadY = Convert.ToSingle(param[1], CultureInfo.InvariantCulture);
                                 Vector3 tempVectCarHead = CarHead.localPosition;
                                 tempVectCarHead.y = carHeadY;
                                 CarHead.localPosition = tempVectCarHead;
                                 break;
 
                             case "audioEngine":
-                                temp = (int)Convert.ToSingle(param[1]);
+                                temp = (int)Convert.ToSingle(param[1], CultureInfo.InvariantCulture);
                                 // Any non-zero number switches the engine sound on, including
                                 // negatives; only 0 switches it off.
                                 if (temp == 0) audioEngineSet = false;
                                 else audioEngineSet = true;
                                 break;
                             case "audioEngineVolume_Base":
-                                audioEngineVolume_Base = Convert.ToSingle(param[1]);
+                                audioEngineVolume_Base = Convert.ToSingle(param[1], CultureInfo.InvariantCulture);
                                 break;
                             case "audioEngineVolume_Modulo":
                                 // Truncated to int, so a value below 1 becomes 0.
-                                audioEngineVolume_Modulo = (int)Convert.ToSingle(param[1]);
+                                audioEngineVolume_Modulo = (int)Convert.ToSingle(param[1], CultureInfo.InvariantCulture);
                                 break;
                             case "audioEnginePitch_Base":
-                                audioEnginePitch_Base = Convert.ToSingle(param[1]);
+                                audioEnginePitch_Base = Convert.ToSingle(param[1], CultureInfo.InvariantCulture);
                                 break;
                             case "audioEnginePitch_Modulo":
-                                audioEnginePitch_Modulo = (int)Convert.ToSingle(param[1]);
+                                audioEnginePitch_Modulo = (int)Convert.ToSingle(param[1], CultureInfo.InvariantCulture);
                                 break;
                             case "blinkerVolume":
-                                audioBlinker_Left.volume = Convert.ToSingle(param[1]);
-                                audioBlinker_Right.volume = Convert.ToSingle(param[1]);
+                                audioBlinker_Left.volume = Convert.ToSingle(param[1], CultureInfo.InvariantCulture);
+                                audioBlinker_Right.volume = Convert.ToSingle(param[1], CultureInfo.InvariantCulture);
                                 break;
 
                             case "moduloAutoPoolData":
-                                moduloAutoPoolData = (int)Convert.ToSingle(param[1]);
+                                moduloAutoPoolData = (int)Convert.ToSingle(param[1], CultureInfo.InvariantCulture);
                                 break;
 
                             case "Drag":
-                                defaultDrag = Convert.ToSingle(param[1]);
+                                defaultDrag = Convert.ToSingle(param[1], CultureInfo.InvariantCulture);
                                 // Drag is applied to the body at once as well as stored, so it
                                 // takes effect without a restart.
                                 rigidbody.drag = defaultDrag;
                                 break;
 
                             case "Angular_Drag":
-                                rigidbody.angularDrag = Convert.ToSingle(param[1]);
+                                rigidbody.angularDrag = Convert.ToSingle(param[1], CultureInfo.InvariantCulture);
                                 break;
 
                             case "correctcenterOfMass":
-                                temp = (int)Convert.ToSingle(param[1]);
+                                temp = (int)Convert.ToSingle(param[1], CultureInfo.InvariantCulture);
                                 // Only the flag is stored here; the center of mass values read
                                 // below are not applied in this method.
                                 if (temp == 0) correctcenterOfMass = false;
@@ -299,101 +299,101 @@ public class PlayerControl : MonoBehaviour {
                                 break;
 
                             case "Center_of_massX":
-                                Center_of_massX = Convert.ToSingle(param[1]);
+                                Center_of_massX = Convert.ToSingle(param[1], CultureInfo.InvariantCulture);
                                 break;
 
                             case "Center_of_massY":
-                                Center_of_massY = Convert.ToSingle(param[1]);
+                                Center_of_massY = Convert.ToSingle(param[1], CultureInfo.InvariantCulture);
                                 break;
 
                             case "Center_of_massZ":
-                                Center_of_massZ = Convert.ToSingle(param[1]);
+                                Center_of_massZ = Convert.ToSingle(param[1], CultureInfo.InvariantCulture);
                                 break;
 
                             case "useConeFriction":
-                                temp = (int)Convert.ToSingle(param[1]);
+                                temp = (int)Convert.ToSingle(param[1], CultureInfo.InvariantCulture);
                                 // Unlike the flags above, only exactly 1 enables cone friction; 2
                                 // or -1 disable it.
                                 if (temp == 1) rigidbody.useConeFriction = true;
                                 else rigidbody.useConeFriction = false;
                                 break;
                             case "Wheel_type":
-                                wheelType = (int)Convert.ToSingle(param[1]);
+                                wheelType = (int)Convert.ToSingle(param[1], CultureInfo.InvariantCulture);
                                 break;
 
                             case "Forward_friction_factor":
-                                Forward_friction_factor = Convert.ToSingle(param[1]);
+                                Forward_friction_factor = Convert.ToSingle(param[1], CultureInfo.InvariantCulture);
                                 break;
 
                             case "Sideway_friction_factor":
-                                Sideway_friction_factor = Convert.ToSingle(param[1]);
+                                Sideway_friction_factor = Convert.ToSingle(param[1], CultureInfo.InvariantCulture);
                                 break;
 
                             case "Axis_Torque":
-                                axisTorque = Convert.ToSingle(param[1]);
+                                axisTorque = Convert.ToSingle(param[1], CultureInfo.InvariantCulture);
                                 break;
                             case "Motor_deadzone":
-                                motor_deadzone = Convert.ToSingle(param[1]);
+                                motor_deadzone = Convert.ToSingle(param[1], CultureInfo.InvariantCulture);
                                 break;
                             case "MotorDampInc":
-                                motorDampInc = Convert.ToSingle(param[1]);
+                                motorDampInc = Convert.ToSingle(param[1], CultureInfo.InvariantCulture);
                                 break;
                             case "MotorDampDec":
-                                motorDampDec = Convert.ToSingle(param[1]);
+                                motorDampDec = Convert.ToSingle(param[1], CultureInfo.InvariantCulture);
                                 break;
                             case "Motor_pow":
-                                motor_pow = (int)Convert.ToSingle(param[1]);
+                                motor_pow = (int)Convert.ToSingle(param[1], CultureInfo.InvariantCulture);
                                 break;
                             case "Motor_exp":
-                                motor_exp = (int)Convert.ToSingle(param[1]);
+                                motor_exp = (int)Convert.ToSingle(param[1], CultureInfo.InvariantCulture);
                                 break;
                             case "Brake_deadzone":
-                                Brake_deadzone = Convert.ToSingle(param[1]);
+                                Brake_deadzone = Convert.ToSingle(param[1], CultureInfo.InvariantCulture);
                                 break;
                             case "Brake_pow":
-                                Brake_pow = (int)Convert.ToSingle(param[1]);
+                                Brake_pow = (int)Convert.ToSingle(param[1], CultureInfo.InvariantCulture);
                                 break;
                             case "Brake_exp":
-                                Brake_exp = (int)Convert.ToSingle(param[1]);
+                                Brake_exp = (int)Convert.ToSingle(param[1], CultureInfo.InvariantCulture);
                                 break;
                             // The key spellings, such as Brake_Strenght and hight, must match the
                             // file exactly; a corrected spelling in the file falls to default and
                             // is ignored.
                             case "Brake_Strenght":
-                                brakeStrength = Convert.ToSingle(param[1]);
+                                brakeStrength = Convert.ToSingle(param[1], CultureInfo.InvariantCulture);
                                 break;
                             case "Hand_Brake":
-                                handBrakeStrength = Convert.ToSingle(param[1]);
+                                handBrakeStrength = Convert.ToSingle(param[1], CultureInfo.InvariantCulture);
                                 break;
                             case "Brake_low_speed_bound":
-                                lowSpeedBrake =Convert.ToSingle(param[1]);
+                                lowSpeedBrake =Convert.ToSingle(param[1], CultureInfo.InvariantCulture);
                                 break;
                             case "Brake_hight_speed_bound":
-                                highSpeedBrake =Convert.ToSingle(param[1]);
+                                highSpeedBrake =Convert.ToSingle(param[1], CultureInfo.InvariantCulture);
                                 break;
                             case "Brake_HighSpeed":
-                                currentBrakeHighSpeed =Convert.ToSingle(param[1]);
+                                currentBrakeHighSpeed =Convert.ToSingle(param[1], CultureInfo.InvariantCulture);
                                 break;
 
                             case "Steer_deadzone":
-                                steer_deadzone =Convert.ToSingle(param[1]);
+                                steer_deadzone =Convert.ToSingle(param[1], CultureInfo.InvariantCulture);
                                 break;
                             case "Steer_pow":
-                                Steer_pow =(int)Convert.ToSingle(param[1]);
+                                Steer_pow =(int)Convert.ToSingle(param[1], CultureInfo.InvariantCulture);
                                 break;
 
                             case "Steer_exp":
-                                Steer_exp =(int)Convert.ToSingle(param[1]);
+                                Steer_exp =(int)Convert.ToSingle(param[1], CultureInfo.InvariantCulture);
                                 break;
 
                             case "Steer_low_speed_angle":
-                                lowSpeedSteerAngle =Convert.ToSingle(param[1]);
+                                lowSpeedSteerAngle =Convert.ToSingle(param[1], CultureInfo.InvariantCulture);
                                 break;
                             case "Steer_hight_speed_angle":
-                                highSpeedSteerAngle =Convert.ToSingle(param[1]);
+                                highSpeedSteerAngle =Convert.ToSingle(param[1], CultureInfo.InvariantCulture);
                                 break;
                             case "HighSpeed":
-                                highSpeed = Convert.ToSingle(param[1]);
+                                highSpeed = Convert.ToSingle(param[1], CultureInfo.InvariantCulture);
                                 break;
                             default:
                                 break;
@@ -406,38 +406,38 @@ public class PlayerControl : MonoBehaviour {
                             case "carMeshPos":
                                 // Each axis is written back before the next is read, so after this
                                 // case the mesh position is exactly (x, y, z) from the file.
-                                temp_f = Convert.ToSingle(param[1]);
+                                temp_f = Convert.ToSingle(param[1], CultureInfo.InvariantCulture);
                                 Vector3 tempVect = carmesh.localPosition;
                                 carmesh.localPosition = tempVect = new Vector3(temp_f, tempVect.y, tempVect.z);
-                                temp_f = Convert.ToSingle(param[2]);
+                                temp_f = Convert.ToSingle(param[2], CultureInfo.InvariantCulture);
                                 tempVect = carmesh.localPosition;
                                 carmesh.localPosition = tempVect = new Vector3(tempVect.x, temp_f, tempVect.z);
-                                temp_f = Convert.ToSingle(param[3]);
+                                temp_f = Convert.ToSingle(param[3], CultureInfo.InvariantCulture);
                                 tempVect = carmesh.localPosition;
                                 carmesh.localPosition = tempVect = new Vector3(tempVect.x, tempVect.y, temp_f);
                                 break;
                             case "carMeshRot":
-                                temp_f = Convert.ToSingle(param[1]);
+                                temp_f = Convert.ToSingle(param[1], CultureInfo.InvariantCulture);
                                 // Euler angles read back from Unity may be normalised to 0..360,
                                 // but each written axis is the file value, so the end result is
                                 // the three file values.
                                 Vector3 tempVectRot = carmesh.localEulerAngles;
                                 carmesh.localEulerAngles = tempVectRot = new Vector3(temp_f, tempVectRot.y, tempVectRot.z);
-                                temp_f = Convert.ToSingle(param[2]);
+                                temp_f = Convert.ToSingle(param[2], CultureInfo.InvariantCulture);
                                 tempVectRot = carmesh.localEulerAngles;
                                 carmesh.localEulerAngles = tempVectRot = new Vector3(tempVectRot.x, temp_f, tempVectRot.z);
-                                temp_f = Convert.ToSingle(param[3]);
+                                temp_f = Convert.ToSingle(param[3], CultureInfo.InvariantCulture);
                                 tempVectRot = carmesh.localEulerAngles;
                                 carmesh.localEulerAngles = tempVectRot = new Vector3(tempVectRot.x, tempVectRot.y, temp_f);
                                 break;
                             case "carMeshScale":
-                                temp_f = Convert.ToSingle(param[1]);
+                                temp_f = Convert.ToSingle(param[1], CultureInfo.InvariantCulture);
                                 Vector3 tempVectScale = carmesh.localScale;
                                 carmesh.localScale = tempVectScale = new Vector3(temp_f, tempVectScale.y, tempVectScale.z);
-                                temp_f = Convert.ToSingle(param[2]);
+                                temp_f = Convert.ToSingle(param[2], CultureInfo.InvariantCulture);
                                 tempVectScale = carmesh.localScale;
                                 carmesh.localScale = tempVectScale = new Vector3(tempVectScale.x, temp_f, tempVectScale.z);
-                                temp_f = Convert.ToSingle(param[3]);
+                                temp_f = Convert.ToSingle(param[3], CultureInfo.InvariantCulture);
                                 tempVectScale = carmesh.localScale;
                                 carmesh.localScale = tempVectScale = new Vector3(tempVectScale.x, tempVectScale.y, temp_f);
                                 break;

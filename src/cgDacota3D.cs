@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 
@@ -562,7 +563,7 @@ public class cgDacota3D : MonoBehaviour
 				if (nbel == 2) //fading time et timer one place fading time = nb secondes fading
 				{  
 					if (entries[0] == "FadeDurantion")
-						FadeDurantion = System.Convert.ToSingle (entries[1]);
+						FadeDurantion = System.Convert.ToSingle (entries[1], CultureInfo.InvariantCulture);
 					else if (entries[0] == "fog")
 					{
 						temp=System.Convert.ToUInt16 (entries[1]);
@@ -573,7 +574,7 @@ public class cgDacota3D : MonoBehaviour
 					}
 					else if (entries[0] == "fogDensity")
 					{
-						RenderSettings.fogDensity = System.Convert.ToSingle (entries[1]);
+						RenderSettings.fogDensity = System.Convert.ToSingle (entries[1], CultureInfo.InvariantCulture);
 					}          
 					else if (entries[0] == "Adresse_IP") 
 						DacotaMaster.m_IPAdress = entries[1];
@@ -617,11 +618,11 @@ public class cgDacota3D : MonoBehaviour
 			}
 					else if (entries[0] == "Sun_Intensity") 
 					{
-						sun.intensity = System.Convert.ToSingle (entries[1]);
+						sun.intensity = System.Convert.ToSingle (entries[1], CultureInfo.InvariantCulture);
 					}
 					else if (entries[0] == "ambientLightColor") 
 					{  
-						temp_f = System.Convert.ToSingle(entries[1]); 
+						temp_f = System.Convert.ToSingle(entries[1], CultureInfo.InvariantCulture); 
 						// Values outside 0 to 1 are ignored and the ambient colour is left as it
 						// was. A value of 0.5 gives mid grey.
 						if ((temp_f >= 0) && (temp_f <= 1))
@@ -632,7 +633,7 @@ public class cgDacota3D : MonoBehaviour
 					}
 					else if (entries[0] == "generalVolume")
 					{
-						generalVolume = System.Convert.ToSingle (entries[1]);
+						generalVolume = System.Convert.ToSingle (entries[1], CultureInfo.InvariantCulture);
 						// A volume outside 0 to 12 falls back to 1.
 						if ((generalVolume < 0) || (generalVolume > 12))
 							generalVolume = 1;
@@ -707,9 +708,9 @@ public class cgDacota3D : MonoBehaviour
       
 					// X and Z are negated and Y is fixed at 1. For example, "12.5 40" becomes
 					// (-12.5, 1, -40).
-					sceneario_init_pos[temp_i] = new Vector3(0 - System.Convert.ToSingle (entries[4]), 1, 0 - System.Convert.ToSingle (entries[5])); 
-					sceneario_end_pos[temp_i] = new Vector3(0 - System.Convert.ToSingle (entries[8]), 1, 0 - System.Convert.ToSingle (entries[9])); 
-					sceneario_init_rot[temp_i] = System.Convert.ToSingle (entries[6]);
+					sceneario_init_pos[temp_i] = new Vector3(0 - System.Convert.ToSingle (entries[4], CultureInfo.InvariantCulture), 1, 0 - System.Convert.ToSingle (entries[5], CultureInfo.InvariantCulture)); 
+					sceneario_end_pos[temp_i] = new Vector3(0 - System.Convert.ToSingle (entries[8], CultureInfo.InvariantCulture), 1, 0 - System.Convert.ToSingle (entries[9], CultureInfo.InvariantCulture)); 
+					sceneario_init_rot[temp_i] = System.Convert.ToSingle (entries[6], CultureInfo.InvariantCulture);
          
 					nb_Scenario ++; 
             }         

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using System.IO;
 using Boo.Lang;
 
@@ -114,13 +115,13 @@ public class cgPlotter : MonoBehaviour
 					else if (key == "modulo_line_object")
 						modulo_line_object = System.Convert.ToUInt16(parts[1]);
 					else if (key == "Traffic_Light_baseHeight")
-						Traffic_Light_baseHeight = System.Convert.ToSingle(parts[1]);
+						Traffic_Light_baseHeight = System.Convert.ToSingle(parts[1], CultureInfo.InvariantCulture);
 					else if (key == "Traffic_Sign_baseHeight")
-						Traffic_Sign_baseHeight = System.Convert.ToSingle(parts[1]);
+						Traffic_Sign_baseHeight = System.Convert.ToSingle(parts[1], CultureInfo.InvariantCulture);
 					else if (key == "Traffic_Light_Trigger_Distance")
-						Traffic_Light_Trigger_Distance = checked((int)System.Convert.ToSingle(parts[1]));
+						Traffic_Light_Trigger_Distance = checked((int)System.Convert.ToSingle(parts[1], CultureInfo.InvariantCulture));
 					else if (key == "Traffic_Sign_Trigger_Distance")
-						Traffic_Sign_Trigger_Distance = checked((int)System.Convert.ToSingle(parts[1]));
+						Traffic_Sign_Trigger_Distance = checked((int)System.Convert.ToSingle(parts[1], CultureInfo.InvariantCulture));
 				}
 				else if (count == 7)
 				{
@@ -144,10 +145,10 @@ public class cgPlotter : MonoBehaviour
 							continue;
 					}
 					GameObject prefab = Obj_Pt[Type];
-					initPos = new Vector3(System.Convert.ToSingle(parts[1]), prefab.transform.position.y + defaultElevation, System.Convert.ToSingle(parts[2]));
+					initPos = new Vector3(System.Convert.ToSingle(parts[1], CultureInfo.InvariantCulture), prefab.transform.position.y + defaultElevation, System.Convert.ToSingle(parts[2], CultureInfo.InvariantCulture));
 					// The yaw is derived from parts[1], the X coordinate; X = 100 gives 110
 					// degrees, and large coordinates clamp to +/-359.
-					float angle = UnityEngine.Mathf.Clamp(System.Convert.ToSingle(parts[1]) + System.Convert.ToSingle(parts[1]) / 10, -359, 359);
+					float angle = UnityEngine.Mathf.Clamp(System.Convert.ToSingle(parts[1], CultureInfo.InvariantCulture) + System.Convert.ToSingle(parts[1], CultureInfo.InvariantCulture) / 10, -359, 359);
 					initRot.eulerAngles = new Vector3(prefab.transform.eulerAngles.x, angle, prefab.transform.eulerAngles.z);
 					clone = (GameObject)UnityEngine.Object.Instantiate(prefab, initPos, initRot);
 					clone.name = "Obj_Pt_id_" + parts[4];
@@ -196,8 +197,8 @@ public class cgPlotter : MonoBehaviour
 								Car_render[carIndex].material = mat[materialIndex];
 						}
 						GameObject prefab = Obj_Line[Type];
-						initPos = new Vector3(System.Convert.ToSingle(parts[1]), prefab.transform.position.y + defaultElevation, System.Convert.ToSingle(parts[2]));
-						initRot.eulerAngles = new Vector3(prefab.transform.eulerAngles.x, System.Convert.ToSingle(parts[3]), prefab.transform.eulerAngles.z);
+						initPos = new Vector3(System.Convert.ToSingle(parts[1], CultureInfo.InvariantCulture), prefab.transform.position.y + defaultElevation, System.Convert.ToSingle(parts[2], CultureInfo.InvariantCulture));
+						initRot.eulerAngles = new Vector3(prefab.transform.eulerAngles.x, System.Convert.ToSingle(parts[3], CultureInfo.InvariantCulture), prefab.transform.eulerAngles.z);
 						clone = (GameObject)UnityEngine.Object.Instantiate(prefab, initPos, initRot);
 						clone.name = "Obj_Line_id_" + parts[5];
 						nb_line_object_load++;
@@ -217,8 +218,8 @@ public class cgPlotter : MonoBehaviour
 						Type = System.Convert.ToUInt16(parts[4]) - 4;
 						if (Type > 2 || Type < 0 || Type >= Obj_Other.Length || Obj_Other[Type] == null)
 							continue;
-						initPos = new Vector3(System.Convert.ToSingle(parts[1]), 0, System.Convert.ToSingle(parts[2]));
-						initRot.eulerAngles = new Vector3(0, System.Convert.ToSingle(parts[3]));
+						initPos = new Vector3(System.Convert.ToSingle(parts[1], CultureInfo.InvariantCulture), 0, System.Convert.ToSingle(parts[2], CultureInfo.InvariantCulture));
+						initRot.eulerAngles = new Vector3(0, System.Convert.ToSingle(parts[3], CultureInfo.InvariantCulture));
 						clone = (GameObject)UnityEngine.Object.Instantiate(Obj_Other[Type], initPos, initRot);
 						clone.name = "Drapeau_id" + parts[5];
 						nb_other_object_load++;
@@ -237,8 +238,8 @@ public class cgPlotter : MonoBehaviour
 						// keeps the 2nd, 4th, 6th line.
 						if (nb_street_light % modulo_street_light == 0)
 						{
-							initPos = new Vector3(System.Convert.ToSingle(parts[1]), 0, System.Convert.ToSingle(parts[2]));
-							initRot.eulerAngles = new Vector3(0, System.Convert.ToSingle(parts[3]));
+							initPos = new Vector3(System.Convert.ToSingle(parts[1], CultureInfo.InvariantCulture), 0, System.Convert.ToSingle(parts[2], CultureInfo.InvariantCulture));
+							initRot.eulerAngles = new Vector3(0, System.Convert.ToSingle(parts[3], CultureInfo.InvariantCulture));
 							clone = (GameObject)UnityEngine.Object.Instantiate(StreetLight, initPos, initRot);
 							clone.name = "StreetLight_id" + parts[5];
 							nb_street_light_load++;
@@ -257,10 +258,10 @@ public class cgPlotter : MonoBehaviour
 					if (parts[0] != "TrafficLight:")
 						continue;
 					nb_traffic_light++;
-					initPos = new Vector3(System.Convert.ToSingle(parts[1]), Traffic_Light_baseHeight, System.Convert.ToSingle(parts[2]));
+					initPos = new Vector3(System.Convert.ToSingle(parts[1], CultureInfo.InvariantCulture), Traffic_Light_baseHeight, System.Convert.ToSingle(parts[2], CultureInfo.InvariantCulture));
 					// A fixed 120-degree offset is added to the file yaw to match the traffic
 					// light model's orientation.
-					initRot.eulerAngles = new Vector3(0, 120 + System.Convert.ToSingle(parts[3]));
+					initRot.eulerAngles = new Vector3(0, 120 + System.Convert.ToSingle(parts[3], CultureInfo.InvariantCulture));
 					scenario_id = System.Convert.ToInt16(parts[8]);
 					clone = (GameObject)UnityEngine.Object.Instantiate(Traffic_Light, initPos, initRot);
 					clone.name = "TrafficLight_id" + parts[5];
@@ -289,10 +290,10 @@ public class cgPlotter : MonoBehaviour
 						continue;
 					nb_traffic_sign++;
 					UnityEngine.Debug.Log(line);
-					initPos = new Vector3(System.Convert.ToSingle(parts[1]), Traffic_Sign_baseHeight, System.Convert.ToSingle(parts[2]));
+					initPos = new Vector3(System.Convert.ToSingle(parts[1], CultureInfo.InvariantCulture), Traffic_Sign_baseHeight, System.Convert.ToSingle(parts[2], CultureInfo.InvariantCulture));
 					// Signs are turned 45 degrees less than the file yaw to match the model's
 					// orientation.
-					initRot.eulerAngles = new Vector3(0, System.Convert.ToSingle(parts[3]) - 45, 0);
+					initRot.eulerAngles = new Vector3(0, System.Convert.ToSingle(parts[3], CultureInfo.InvariantCulture) - 45, 0);
 					clone = (GameObject)UnityEngine.Object.Instantiate(Traffic_Sign, initPos, initRot);
 					clone.name = "Sign_id" + parts[5];
 					Component trafficSign = clone.GetComponent("cgTrafficSign");

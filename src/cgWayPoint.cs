@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using System.IO;
 
 [System.Serializable]
@@ -237,7 +238,7 @@ public class cgWayPoint : MonoBehaviour
 								   if (modulo_dynamic_car < 1) modulo_dynamic_car = 1;
 								   break;
 							   case "dynamic_human_speed":
-								   dynamic_human_speed = System.Convert.ToSingle(value[1]);
+								   dynamic_human_speed = System.Convert.ToSingle(value[1], CultureInfo.InvariantCulture);
 								   break;
 							   case "dynamic_human_distance_trigger":
 								   dynamic_human_distance_trigger= System.Convert.ToUInt16(value[1]);
@@ -246,7 +247,7 @@ public class cgWayPoint : MonoBehaviour
 								   human_distance_wayPoint = System.Convert.ToUInt16(value[1]);
 								   break;
 							   case "ball_speed":
-								   ball_speed = System.Convert.ToSingle(value[1]);
+								   ball_speed = System.Convert.ToSingle(value[1], CultureInfo.InvariantCulture);
 								   break;
 							   case "ball_distance_trigger":
 								   ball_distance_trigger = System.Convert.ToUInt16(value[1]);
@@ -258,13 +259,13 @@ public class cgWayPoint : MonoBehaviour
 								   dynamic_car_general_distance_trigger = System.Convert.ToUInt16(value[1]);
 								   break;
 							   case "otherCar_whellforce":
-								   otherCar_whellforce = System.Convert.ToSingle(value[1]);
+								   otherCar_whellforce = System.Convert.ToSingle(value[1], CultureInfo.InvariantCulture);
 								   break;
 							   case "otherCar_rollfactor":
-								   otherCar_rollfactor = System.Convert.ToSingle(value[1]);
+								   otherCar_rollfactor = System.Convert.ToSingle(value[1], CultureInfo.InvariantCulture);
 								   break;
 							   case "otherCar_volume":
-								   otherCar_volume = System.Convert.ToSingle(value[1]);
+								   otherCar_volume = System.Convert.ToSingle(value[1], CultureInfo.InvariantCulture);
 								   break;
 					}
 					break;
@@ -280,8 +281,8 @@ public class cgWayPoint : MonoBehaviour
 						// id, waypoint id, X and Z, with labels between.
 						ID_Obj = System.Convert.ToUInt16(value[2]);
 						UInt16 id_waypoint = System.Convert.ToUInt16(value[4]);
-						Way_pos_X = System.Convert.ToSingle(value[6]);
-						Way_pos_Z = System.Convert.ToSingle(value[8]);
+						Way_pos_X = System.Convert.ToSingle(value[6], CultureInfo.InvariantCulture);
+						Way_pos_Z = System.Convert.ToSingle(value[8], CultureInfo.InvariantCulture);
 				                    //# store WayPoint
 				
                     switch ((value[0]))
@@ -363,9 +364,9 @@ public class cgWayPoint : MonoBehaviour
 
 						// X and Z come from the file, but height is taken from the prefab so the
 						// clone sits at the prefab's ground level.
-						initPos = new Vector3(System.Convert.ToSingle(value[6]),
+						initPos = new Vector3(System.Convert.ToSingle(value[6], CultureInfo.InvariantCulture),
 							                      Dynamic_Object[Car_Id].transform.position.y,
-							                      System.Convert.ToSingle(value[8]));
+							                      System.Convert.ToSingle(value[8], CultureInfo.InvariantCulture));
 						initRot.eulerAngles = new Vector3(0, 0, 0);
 						GameObject clone1 = (GameObject)Instantiate(Dynamic_Object[Car_Id], initPos, initRot);
 						clone1.name = "DynamicCar_" + value[2];
@@ -415,9 +416,9 @@ public class cgWayPoint : MonoBehaviour
 							break;
 						}
 							
-						initPos = new Vector3(System.Convert.ToSingle(value[6]),
+						initPos = new Vector3(System.Convert.ToSingle(value[6], CultureInfo.InvariantCulture),
 							                      Dynamic_Object[Human_Id].transform.position.y,
-							                      System.Convert.ToSingle(value[8]));
+							                      System.Convert.ToSingle(value[8], CultureInfo.InvariantCulture));
 						initRot.eulerAngles = new Vector3(0, 0, 0);
 						GameObject clone2 = (GameObject)Instantiate(Dynamic_Object[Human_Id], initPos, initRot);
 						clone2.name = "Human_" + value[2];

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -146,21 +147,34 @@ public class CarTests
 	[Fact]
 	public void CarParametersFileSetsEveryKey()
 	{
-		Sim.Vienna(0.1f);
-		PlayerCar.SendMessage("ReadCarParameter");
-		var control = PlayerCar.GetComponent<PlayerControl>();
-		Assert.Equal(new[] { 65, 800, 0.2f }, new[] { control.cam.fieldOfView, control.cam.farClipPlane, control.cam.nearClipPlane });
-		Assert.Equal(1.1f, control.CarHead.localPosition.y);
-		Assert.Equal(1.2f, control.autoCarHead.localPosition.y);
-		Assert.Equal(7, Sim.Get<cgVehicule>("R_AutoCar").wheelForce);
-		Assert.All(GameObject.Find("R_AutoCar").GetComponentsInChildren<AudioSource>(), a => Assert.Equal((0.6f, 0.9f), (a.volume, a.pitch)));
-		Assert.Equal(0.7f, control.audioBlinker_Right.volume);
-		Assert.Equal((1.5f, 0.5f, true), (PlayerCar.rigidbody.drag, PlayerCar.rigidbody.angularDrag, PlayerCar.rigidbody.useConeFriction));
-		Assert.Equal((12f, 120f, 60f), (control.brakeStrength, control.handBrakeStrength, control.highSpeed));
-		Assert.All(Wheels, w => Assert.Equal((0.9f, 0.8f), (w.forwardFriction.stiffness, w.sidewaysFriction.stiffness)));
-		Assert.Equal(new Vector3(0, -0.9f, 0.9f), control.carmesh.localPosition);
-		Assert.Equal(180, control.carmesh.localEulerAngles.y, 3);
-		Assert.Equal(new Vector3(1, 1, 1.1f), control.carmesh.localScale);
+		// The files' dotted decimals read the same where the decimal separator is a comma.
+		var culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			Sim.Vienna();
+			PlayerCar.SendMessage("ReadCarParameter");
+			var control = PlayerCar.GetComponent<PlayerControl>();
+			Assert.Equal(new[] { 65, 800, 0.2f }, new[] { control.cam.fieldOfView, control.cam.farClipPlane, control.cam.nearClipPlane });
+			Assert.Equal(1.1f, control.CarHead.localPosition.y);
+			Assert.Equal(1.2f, control.autoCarHead.localPosition.y);
+			Assert.Equal(7, Sim.Get<cgVehicule>("R_AutoCar").wheelForce);
+			Assert.All(GameObject.Find("R_AutoCar").GetComponentsInChildren<AudioSource>(), a => Assert.Equal((0.6f, 0.9f), (a.volume, a.pitch)));
+			Assert.Equal(0.7f, control.audioBlinker_Right.volume);
+			Assert.Equal((1.5f, 0.5f, true), (PlayerCar.rigidbody.drag, PlayerCar.rigidbody.angularDrag, PlayerCar.rigidbody.useConeFriction));
+			Assert.Equal((12f, 120f, 60f), (control.brakeStrength, control.handBrakeStrength, control.highSpeed));
+			Assert.All(Wheels, w => Assert.Equal((0.9f, 0.8f), (w.forwardFriction.stiffness, w.sidewaysFriction.stiffness)));
+			Assert.Equal(new Vector3(0, -0.9f, 0.9f), control.carmesh.localPosition);
+			Assert.Equal(180, control.carmesh.localEulerAngles.y, 3);
+			Assert.Equal(new Vector3(1, 1, 1.1f), control.carmesh.localScale);
+			Assert.Equal(0.01f, RenderSettings.fogDensity);
+			Assert.Equal(2.1f, Sim.Get<cgHuman>("Human_5").speed);
+			Assert.Equal(-1.1f, GameObject.Find("TrafficLight_id1").transform.position.y);
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
 	}
 
 	[Fact]
