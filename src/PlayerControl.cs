@@ -151,7 +151,7 @@ public class PlayerControl : MonoBehaviour {
 
             // The first line of the file is read and thrown away before the loop, so it never sets
             // a parameter and is not counted in nb_line.
-            StreamReader sr = new StreamReader(fileName);
+            using StreamReader sr = new StreamReader(fileName);
             nb_line = 0;
             String line = sr.ReadLine();
             while (line != null)
@@ -448,8 +448,8 @@ public class PlayerControl : MonoBehaviour {
 
                 }
             }
-            // If any line throws, this is skipped and the file stays open, and the friction below
-            // is not applied.
+            // If any line throws, the file is still closed when the method ends, but the friction
+            // below is not applied.
             sr.Close();
             // Runs after the whole file, so friction uses the last Forward_ and
             // Sideway_friction_factor lines read; with neither present it uses the defaults of 1.

@@ -537,7 +537,7 @@ public class cgDacota3D : MonoBehaviour
 		// StreamReader throw before any counter is reset.
 		String fileName = Path.Combine (Application.dataPath,"./Plugins/zGame_Play.txt");
 		uiMessage.text = "Read: " + fileName;
-		StreamReader theReader = new StreamReader (fileName);  
+		using StreamReader theReader = new StreamReader (fileName);  
 		
 		nb_Scenario =0; 
 		scenario_objet_nb =0;

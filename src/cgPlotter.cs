@@ -89,7 +89,7 @@ public class cgPlotter : MonoBehaviour
 		// that relative location; a missing file throws from the reader before any counter is
 		// reported.
 		string path = System.IO.Path.Combine(UnityEngine.Application.dataPath, "./Plugins/zPlotter.txt");
-		var reader = new System.IO.StreamReader(path);
+		using var reader = new System.IO.StreamReader(path);
 		uiMessage.text = "Read: " + path;
 		// The first line is read and discarded before the loop, so it never counts toward nb_line
 		// and is never parsed, even if it holds a valid entry.

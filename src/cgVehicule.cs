@@ -207,7 +207,7 @@ public class cgVehicule : MonoBehaviour
 	
 		if(car_id < 1) return;
 		if(car_id == 1 && cgDacota3D.current_scenerio == 0) return;
-		if(carState != 2 && subState != 1) return;
+		if(carState != 2 || subState != 1) return;
 		
 		if(trigObject.attachedRigidbody == null) return;
 		

@@ -114,6 +114,7 @@ public class uiControl : MonoBehaviour
 
 		uiInfo.enabled = false;
 		uiSpeed.enabled = true;
+		cgDacota3D.displayCarInfo = true;
 		uiMotorRpm.enabled = false;
 		uiGear.enabled = false;
 		uiTime.enabled = false;
