@@ -20,7 +20,7 @@ public class Car : MonoBehaviour
 
 	public float highSpeed = 100;
 
-	public float massCenterY = 0.1f * -1;
+	public float massCenterY = -0.1f;
 
 	public float downPressureFactor = 0.5f;
 
@@ -42,7 +42,7 @@ public class Car : MonoBehaviour
 
 	private float smoothForwardSlip = 0f;
 
-	private float maxDownPressureForce = 1500 * -1;
+	private float maxDownPressureForce = -1500;
 
 	public void Start()
 	{
@@ -53,23 +53,22 @@ public class Car : MonoBehaviour
 
 	public void FixedUpdate()
 	{
-		var Car = this;
 		// Converts metres per second to km/h, e.g. 25 m/s gives 90 km/h. The steering blend and
 		// the speed readout both use this value.
 		var carSpeed = rigidbody.velocity.magnitude * 3600 / 1000;
 		var handbrake = 0f;
 		if (Input.GetButton("Jump")) handbrake = handBrakeStrength;
-		var rpm = Car.ComputeRpmFromWheels();
+		var rpm = ComputeRpmFromWheels();
 		// Lerp clamps its fraction to 0..1, so above highSpeed the angle stays at
 		// highSpeedSteerAngle. At 50 km/h the defaults give 45 + (10 - 45) * 0.5 = 27.5 degrees.
 		var steerAngle = Mathf.Lerp(lowSpeedSteerAngle, highSpeedSteerAngle, carSpeed / highSpeed);
 		var input = Input.GetAxis("Horizontal");
 		var steer = input * steerAngle;
-		Car.ApplyDownPressure();
+		ApplyDownPressure();
 		var motor = 0f;
 		var brake = 0f;
 		var accelerationPedal = Input.GetAxis("Vertical");
-		var torque = Car.ComputeAxisTorque(Mathf.Abs(accelerationPedal));
+		var torque = ComputeAxisTorque(Mathf.Abs(accelerationPedal));
 		// Pedal input within 0.1 of zero is ignored, so the car neither drives nor brakes.
 		if (Mathf.Abs(accelerationPedal) > 0.1f)
 		{
@@ -85,11 +84,8 @@ public class Car : MonoBehaviour
 			}
 		}
 		var localVelocity = Quaternion.Inverse(rigidbody.rotation) * rigidbody.velocity;
-		var wheel = default(Wheel);
-		var enumerator = wheels.GetEnumerator();
-		while (enumerator.MoveNext())
+		foreach (Wheel wheel in wheels)
 		{
-			wheel = (Wheel)enumerator.Current;
 			wheel.UpdateWheel(handbrake, motor, brake, steer, localVelocity);
 		}
 		if (uiSpeed != null) uiSpeed.text = carSpeed.ToString("f1") + "\tkm/h";
@@ -101,17 +97,13 @@ public class Car : MonoBehaviour
 		var groundedWheelCount = 0;
 		var sidewaysSlip = 0f;
 		var forwardSlip = 0f;
-		var wheel = default(Wheel);
-		var enumerator = wheels.GetEnumerator();
-		while (enumerator.MoveNext())
+		foreach (Wheel wheel in wheels)
 		{
-			wheel = (Wheel)enumerator.Current;
 			if (((WheelCollider)wheel.collider).isGrounded)
 			{
 				groundedWheelCount++;
-				var groundHit = default(WheelHit);
 				var wheelCollider = (WheelCollider)wheel.collider;
-				wheelCollider.GetGroundHit(out groundHit);
+				wheelCollider.GetGroundHit(out WheelHit groundHit);
 				sidewaysSlip += groundHit.sidewaysSlip;
 				forwardSlip += groundHit.forwardSlip;
 			}
@@ -160,10 +152,9 @@ public class Car : MonoBehaviour
 
 	public float ComputeAxisTorque(float accelPedal)
 	{
-		var Car = this;
-		var rpm = Math.Abs(Car.ComputeRpmFromWheels());
-		Car.ComputeMotorRpm(rpm);
-		var motorTorque = accelPedal * Car.MotorTorqueCurve(curMotorRpm);
+		var rpm = Math.Abs(ComputeRpmFromWheels());
+		ComputeMotorRpm(rpm);
+		var motorTorque = accelPedal * MotorTorqueCurve(curMotorRpm);
 		// With the defaults, full pedal at peak torque gives 475 / 1 / 3.42, about 138.9.
 		return motorTorque / gearRatio / differentialRatio;
 	}
@@ -179,11 +170,8 @@ public class Car : MonoBehaviour
 	{
 		var rpm = 0f;
 		var count = 0;
-		var wheel = default(Wheel);
-		var enumerator = wheels.GetEnumerator();
-		while (enumerator.MoveNext())
+		foreach (Wheel wheel in wheels)
 		{
-			wheel = (Wheel)enumerator.Current;
 			if (wheel.motorised)
 			{
 				rpm += ((WheelCollider)wheel.collider).rpm;

@@ -49,31 +49,28 @@ public class PlayerCamera : MonoBehaviour
     //target for camera effect ---
     public void Start()
     {
-        var PlayerCamera = this;
         // Start always overrides the inspector values for height and display mode.
         height = 0;
         //2D visual mode
         modeDisplay = 1;
-        PlayerCamera.changeModeDisplay();
+        changeModeDisplay();
         target = targetPlayerCar;
     }
 
     //target for camera effect ---
     public void LateUpdate()
     {
-        var addbody = true;
-        var PlayerCamera = this;
         bodyKey = Input.GetKeyDown("h");
         // GetKeyDown is true only on the frame the key goes down, so each press moves the mode one
         // step through 0, 1 and 2.
-        if (bodyKey == addbody)
+        if (bodyKey)
         {
             modeDisplay = modeDisplay + 1;
             if (modeDisplay > 2)
             {
                 modeDisplay = 0;
             }
-            PlayerCamera.changeModeDisplay();
+            changeModeDisplay();
         }
         //target for camera effect ---
         if (cgDacota3D.playercameraMode == 2)
@@ -122,8 +119,7 @@ public class PlayerCamera : MonoBehaviour
 
     public void changeModeDisplay()
     {
-        var mode = modeDisplay;
-        switch (mode)
+        switch (modeDisplay)
         {
             //3D
             case 0:
@@ -131,13 +127,13 @@ public class PlayerCamera : MonoBehaviour
                 carinteriormesh.enabled = false;
                 fwl_mesh.enabled = true;
                 fwr_mesh.enabled = true;
-                carmesh.localPosition = new Vector3(0, 0.8f * -1, 0.2f);
+                carmesh.localPosition = new Vector3(0, -0.8f, 0.2f);
                 break;
             //2D
             case 1:
                 carbodymesh.enabled = true;
                 carinteriormesh.enabled = true;
-                carmesh.localPosition = new Vector3(0, 0.95f * -1, 1);
+                carmesh.localPosition = new Vector3(0, -0.95f, 1);
                 fwl_mesh.enabled = false;
                 fwr_mesh.enabled = false;
                 break;

@@ -34,11 +34,8 @@ public class RestartWhenStuck : MonoBehaviour
 	public bool IsCarStuck()
 	{
 		var averageRotationSpeed = 0f;
-		var wheelcollider = default(WheelCollider);
-		var enumerator = wheels.GetEnumerator();
-		while (enumerator.MoveNext())
+		foreach (WheelCollider wheelcollider in wheels)
 		{
-			wheelcollider = (WheelCollider)enumerator.Current;
 			averageRotationSpeed += Mathf.Abs(wheelcollider.rpm);
 		}
 		averageRotationSpeed /= wheels.Length;
@@ -54,11 +51,8 @@ public class RestartWhenStuck : MonoBehaviour
 
 	public bool IsAnyWheelGrounded()
 	{
-		var wheelcollider = default(WheelCollider);
-		var enumerator = wheels.GetEnumerator();
-		while (enumerator.MoveNext())
+		foreach (WheelCollider wheelcollider in wheels)
 		{
-			wheelcollider = (WheelCollider)enumerator.Current;
 			if (wheelcollider.isGrounded)
 			{
 				return true;

@@ -39,7 +39,6 @@ public class Wheel : MonoBehaviour
 
 	public void UpdateWheel(float handbrake, float motor, float brake, float steer, Vector3 relativeCarVelocity)
 	{
-		var Wheel = this;
 		// A wheel that is not motorised keeps whatever motorTorque it already had.
 		if (motorised) ((WheelCollider)collider).motorTorque = motor;
 		//apply handbrake if can be affected by handbrake and hand brake input is higher than brake input
@@ -48,8 +47,8 @@ public class Wheel : MonoBehaviour
 		//apply steer angle to wheel collider
 		if (steerable) ((WheelCollider)collider).steerAngle = steer;
 		else steer = 0f;
-		Wheel.AdjustFriction(brake, relativeCarVelocity);
-		Wheel.UpdateGraphicalWheel(steer);
+		AdjustFriction(brake, relativeCarVelocity);
+		UpdateGraphicalWheel(steer);
 	}
 
 	//Lowers sideways friction for smoother handling,
@@ -57,10 +56,8 @@ public class Wheel : MonoBehaviour
 	public void AdjustFriction(float brake, Vector3 relativeCarVelocity)
 	{
 		var forwardSlip = 0f;
-		WheelHit wheelHit;
-		wheelHit = default(WheelHit);
 		// The sign of the slip is flipped for front wheels.
-		if (wheelCollider.GetGroundHit(out wheelHit)) forwardSlip = wheelHit.forwardSlip * (!frontWheel ? 1f : 1f * -1);
+		if (wheelCollider.GetGroundHit(out WheelHit wheelHit)) forwardSlip = wheelHit.forwardSlip * (!frontWheel ? 1f : -1f);
 		// Signed square, e.g. 0.5 gives 0.25 and -0.5 gives -0.25. Only positive values above 0.1
 		// reduce stiffness.
 		forwardSlip = Mathf.Abs(forwardSlip) * forwardSlip;
@@ -71,26 +68,22 @@ public class Wheel : MonoBehaviour
 			// For slips above 0.1 this stays below 0.5.
 			stiffness = 1f / (forwardSlip * 10f + 1f);
 			stiffness = Mathf.Clamp01(stiffness);
-			var temp = stiffness;
 			// The friction curve is a struct, so it must be copied, changed and assigned back.
 			var forwardFriction = wheelCollider.forwardFriction;
-			forwardFriction.stiffness = temp;
+			forwardFriction.stiffness = stiffness;
 			wheelCollider.forwardFriction = forwardFriction;
-			var temp2 = Mathf.Pow(stiffness, 4f);
 			var sidewaysFriction = wheelCollider.sidewaysFriction;
-			sidewaysFriction.stiffness = temp2;
+			sidewaysFriction.stiffness = Mathf.Pow(stiffness, 4f);
 			wheelCollider.sidewaysFriction = sidewaysFriction;
 		}
 		else
 		{
 			// Below the threshold both curves return to full stiffness.
-			var temp3 = 1f;
 			var forwardFriction2 = wheelCollider.forwardFriction;
-			forwardFriction2.stiffness = temp3;
+			forwardFriction2.stiffness = 1f;
 			wheelCollider.forwardFriction = forwardFriction2;
-			var temp4 = 1f;
 			var sidewaysFriction2 = wheelCollider.sidewaysFriction;
-			sidewaysFriction2.stiffness = temp4;
+			sidewaysFriction2.stiffness = 1f;
 			wheelCollider.sidewaysFriction = sidewaysFriction2;
 		}
 	}
@@ -102,8 +95,7 @@ public class Wheel : MonoBehaviour
 		accumulatedSpin += (wheelCollider.rpm / 60f * 360f * Time.deltaTime);
 		// Wrapping to 0..360 keeps the angle from growing without limit.
 		accumulatedSpin = Mathf.Repeat(accumulatedSpin, 360f);
-		var quat = originalRotation * Quaternion.Euler(accumulatedSpin, steer, 0f);
-		graphicalWheel.localRotation = quat;
+		graphicalWheel.localRotation = originalRotation * Quaternion.Euler(accumulatedSpin, steer, 0f);
 	}
 
 	public void Main()
