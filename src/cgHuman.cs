@@ -1,11 +1,12 @@
 using System;
+using UnityEngine;
 
 [Serializable]
-public class cgHuman : UnityEngine.MonoBehaviour
+public class cgHuman : MonoBehaviour
 {
-	public UnityEngine.Animation anim;
-	public UnityEngine.CharacterController controller;
-	public UnityEngine.Transform RootPlayerPosition;
+	public Animation anim;
+	public CharacterController controller;
+	public Transform RootPlayerPosition;
 	public float speed = 6f;
 	public int human_id = 1;
 	public int humanState = 0;
@@ -16,11 +17,11 @@ public class cgHuman : UnityEngine.MonoBehaviour
 	private float gravity = 20f;
 	private bool hasWheelContact = false;
 	private bool hasTriger = false;
-	private UnityEngine.Vector3 firstWayPoint;
-	private UnityEngine.Vector3 activeWayPoint;
-	private UnityEngine.Vector3 currentWayPoint;
-	private UnityEngine.Vector3 relativePos;
-	private UnityEngine.Quaternion Trotation;
+	private Vector3 firstWayPoint;
+	private Vector3 activeWayPoint;
+	private Vector3 currentWayPoint;
+	private Vector3 relativePos;
+	private Quaternion Trotation;
 	private float dist;
 	private float frontObjectDistance = 0;
 	private float frontObjectDistanceX = 0;
@@ -47,7 +48,7 @@ public class cgHuman : UnityEngine.MonoBehaviour
 		firstWayPoint = cgWayPoint.GetInitPosition("Human", human_id);
 		// The start point is lifted to a fixed 0.1 so the controller begins just above ground
 		// level.
-		firstWayPoint.y = 0 + 0.1f;
+		firstWayPoint.y = 0.1f;
 		transform.position = firstWayPoint;
 		anim.Play("idle");
 		activeWayPoint = cgWayPoint.GetNextWayPoint("Human", human_id);
@@ -61,23 +62,23 @@ public class cgHuman : UnityEngine.MonoBehaviour
 			subState = 1;
 	}
 
-	public void UpdateWithTargetPosition(UnityEngine.Vector3 Direction)
+	public void UpdateWithTargetPosition(Vector3 Direction)
 	{
-		UnityEngine.Vector3 moveDirection = default (UnityEngine.Vector3);
+		Vector3 moveDirection = default (Vector3);
 		// Forward motion is applied only when grounded; in the air only gravity moves the
 		// character.
 		if (controller.isGrounded)
 		{
-			moveDirection = new UnityEngine.Vector3(0, 0, 1);
+			moveDirection = new Vector3(0, 0, 1);
 			moveDirection = transform.TransformDirection(moveDirection);
 			moveDirection *= speed;
 		}
 		relativePos = Direction - transform.position;
 		// A zero offset would make LookRotation degenerate, so rotation is skipped when already at
 		// the target.
-		if (relativePos != new UnityEngine.Vector3(0, 0, 0))
+		if (relativePos != new Vector3(0, 0, 0))
 		{
-			Trotation = UnityEngine.Quaternion.LookRotation(relativePos);
+			Trotation = Quaternion.LookRotation(relativePos);
 			var angles = Trotation.eulerAngles;
 			// Pitch and roll are zeroed so the human turns only around the vertical axis.
 			angles.x = 0;
@@ -85,11 +86,11 @@ public class cgHuman : UnityEngine.MonoBehaviour
 			angles = Trotation.eulerAngles;
 			angles.z = 0;
 			Trotation.eulerAngles = angles;
-			transform.rotation = UnityEngine.Quaternion.Slerp(transform.rotation, Trotation, smooth * UnityEngine.Time.deltaTime);
+			transform.rotation = Quaternion.Slerp(transform.rotation, Trotation, smooth * Time.deltaTime);
 		}
 
-		moveDirection.y -= gravity * UnityEngine.Time.deltaTime;
-		controller.Move(moveDirection * UnityEngine.Time.deltaTime);
+		moveDirection.y -= gravity * Time.deltaTime;
+		controller.Move(moveDirection * Time.deltaTime);
 	}
 
 	public void Main()
