@@ -124,8 +124,8 @@ public class PlayerControl : MonoBehaviour {
     public AudioSource asRight;
     public GUITexture guiLeft;
     public GUITexture guiRight;
-    float blinker_leftCount = 1 * -1;
-    float blinker_rightCount = 1 * -1;
+    float blinker_leftCount = -1;
+    float blinker_rightCount = -1;
     float Blinker_Duration = 5;
     int indexBlinder = 0;
     float Blinker_tempo_decal = 3.1f;

@@ -155,7 +155,7 @@ public class cgDacota3D : MonoBehaviour
 			case 1 : 
 				// lecture du fichier des textes du dacota (phrase pour l'affichage ecran)
 				uiCenter.text = uiCenter.text + "Initialisation des consignes: ";
-				hand = (GameObject)GameObject.Find ("Screen");
+				hand = GameObject.Find ("Screen");
 				hand.GetComponent ("cgScreen").SendMessage ("initScreen");
 				sequenceInitialisation = 2;  
 				uiCenter.text = uiCenter.text + "OK\n";   
@@ -172,14 +172,14 @@ public class cgDacota3D : MonoBehaviour
 				break;
 			case 5 :  
 				uiCenter.text = uiCenter.text + "Initialisation vehicule du jouer : ";
-				hand= (GameObject)GameObject.Find ("R_Player_Car");
+				hand= GameObject.Find ("R_Player_Car");
 				hand.GetComponent ("PlayerControl").SendMessage ("ReadCarParameter");
 				sequenceInitialisation = 6; 
 				uiCenter.text = uiCenter.text + "OK\n";  
 				break;
 			case 7 :
 				uiCenter.text = uiCenter.text + "Creation des objets dynamiques : ";
-				hand= (GameObject)GameObject.Find ("Waypoint");
+				hand= GameObject.Find ("Waypoint");
 				hand.GetComponent ("cgWayPoint").SendMessage ("ReadWayPointFile");
 				sequenceInitialisation = 8;     
 				uiCenter.text = uiCenter.text + "OK\n";
@@ -189,7 +189,7 @@ public class cgDacota3D : MonoBehaviour
 				uiCenter.text = uiCenter.text + "Port TCP/IP : ";
 				if (autoConnectMaster == true)
 				{
-					hand= (GameObject)GameObject.Find ("DacotaMaster");
+					hand= GameObject.Find ("DacotaMaster");
 					hand.GetComponent ("DacotaMaster").SendMessage ("initConnection");
 					if (DacotaMaster.netConnected == true)
 						uiCenter.text = uiCenter.text + "OK\n";
@@ -218,7 +218,7 @@ public class cgDacota3D : MonoBehaviour
 				// before this step reads it.
 				if (autoCreate == true)
 				{
-					hand = (GameObject)GameObject.Find ("Plotter");
+					hand = GameObject.Find ("Plotter");
 					hand.GetComponent ("cgPlotter").SendMessage ("ReadPlotterFile");
 					uiCenter.text = uiCenter.text + "OK\n";
 				}
@@ -304,7 +304,7 @@ public class cgDacota3D : MonoBehaviour
 		}
 		
 		// Convert.ToUInt16 throws if the two characters are not digits.
-		object pointArray = ((string)Screen_sequence[sequence]).Substring (current_screen_sequence * 3, 2); 
+		string pointArray = ((string)Screen_sequence[sequence]).Substring (current_screen_sequence * 3, 2); 
 		UInt16 screenID = System.Convert.ToUInt16(pointArray);
 		current_screen_sequence ++;
 		return screenID;
@@ -322,9 +322,9 @@ public class cgDacota3D : MonoBehaviour
 		if (current_scenario_sequence * 3 + 2 > ((string)Scenario_sequence[scenarioOrder]).Length)
 			current_scenario_sequence = 0;
 		
-		object pointArray = ((string)Scenario_sequence[scenarioOrder]).Substring (current_scenario_sequence * 3, 2);
+		string pointArray = ((string)Scenario_sequence[scenarioOrder]).Substring (current_scenario_sequence * 3, 2);
 		// Keeps the two-digit id followed by "_", for example "07_".
-		supScID = (string)(pointArray + "_");
+		supScID = pointArray + "_";
 		UInt16 scenarioID = System.Convert.ToUInt16(pointArray);
 		current_scenario_sequence ++;
 		return scenarioID;
@@ -398,7 +398,7 @@ public class cgDacota3D : MonoBehaviour
 					break;
 			} 
 			
-			hand = (GameObject)GameObject.Find (objet_name);
+			hand = GameObject.Find (objet_name);
 			if (hand != null)
 			{ 
 				if (type_obj != 2) // le feux tricolore est gere à part cf plus loin   
@@ -505,12 +505,12 @@ public class cgDacota3D : MonoBehaviour
 		while (i <= traffic_light_nb)
 		{
 			objet_name = "TrafficLight_id" + traffic_light_object[i] ;
-			hand = (GameObject)GameObject.Find (objet_name);
+			hand = GameObject.Find (objet_name);
 			if (hand != null)
         {
-			cgTrafficLight temp = (cgTrafficLight)hand.GetComponent(typeof(cgTrafficLight)); 
-			if (temp != null)
-				temp.Init_Traffic_Light ();  
+			cgTrafficLight trafficLight = (cgTrafficLight)hand.GetComponent(typeof(cgTrafficLight)); 
+			if (trafficLight != null)
+				trafficLight.Init_Traffic_Light ();  
 			}
 			i ++;
 			}

@@ -7,8 +7,8 @@ using Boo.Lang;
 [Serializable]
 public class cgPlotter : MonoBehaviour
 {
-	public static float Traffic_Light_baseHeight = 1.1f * -1;
-	public static float Traffic_Sign_baseHeight = 0.5f * -1;
+	public static float Traffic_Light_baseHeight = -1.1f;
+	public static float Traffic_Sign_baseHeight = -0.5f;
 	public GameObject Traffic_Sign;
 	public GameObject Traffic_Light;
 	public GameObject StreetLight;
@@ -48,9 +48,9 @@ public class cgPlotter : MonoBehaviour
 	private int count_modulo_street_light = 0;
 	private int count_modulo_point_object = 0;
 	private int count_modulo_line_object = 0;
-	private object renderObject;
-	private object scriptObject;
-	private float defaultElevation = 0.1f * -1;
+	private Component[] renderObject;
+	private Component[] scriptObject;
+	private float defaultElevation = -0.1f;
 	public void Start()
 	{
 		isLoad = false;
@@ -163,7 +163,7 @@ public class cgPlotter : MonoBehaviour
 					if (scenario_id != 0)
 					{
 						renderObject = clone.GetComponentsInChildren(typeof(Renderer));
-						foreach (Renderer objectRenderer in (Component[])renderObject)
+						foreach (Renderer objectRenderer in renderObject)
 							objectRenderer.enabled = false;
 					}
 				}
@@ -206,7 +206,7 @@ public class cgPlotter : MonoBehaviour
 						if (scenario_id != 0)
 						{
 							renderObject = clone.GetComponentsInChildren(typeof(Renderer));
-							foreach (Renderer objectRenderer in (Component[])renderObject)
+							foreach (Renderer objectRenderer in renderObject)
 								objectRenderer.enabled = false;
 						}
 					}
@@ -227,7 +227,7 @@ public class cgPlotter : MonoBehaviour
 						if (scenario_id != 0)
 						{
 							renderObject = clone.GetComponentsInChildren(typeof(Renderer));
-							foreach (Renderer objectRenderer in (Component[])renderObject)
+							foreach (Renderer objectRenderer in renderObject)
 								objectRenderer.enabled = false;
 						}
 					}
@@ -247,7 +247,7 @@ public class cgPlotter : MonoBehaviour
 							if (scenario_id != 0)
 							{
 								renderObject = clone.GetComponentsInChildren(typeof(Renderer));
-								foreach (Renderer objectRenderer in (Component[])renderObject)
+								foreach (Renderer objectRenderer in renderObject)
 									objectRenderer.enabled = false;
 							}
 						}
@@ -308,9 +308,9 @@ public class cgPlotter : MonoBehaviour
 					{
 						renderObject = clone.GetComponentsInChildren(typeof(Renderer));
 						scriptObject = clone.GetComponentsInChildren(typeof(MonoBehaviour));
-						foreach (Renderer objectRenderer in (Component[])renderObject)
+						foreach (Renderer objectRenderer in renderObject)
 							objectRenderer.enabled = false;
-						foreach (MonoBehaviour script in (Component[])scriptObject)
+						foreach (MonoBehaviour script in scriptObject)
 							script.enabled = false;
 					}
 				}

@@ -222,7 +222,7 @@ public class cgVehicule : MonoBehaviour
 		trigerObjectType		= trigObject.attachedRigidbody.name.Substring(0,1);
 
 		// Block if located in RZT zone
-		if (trigerObjectType == "R" && relativePoint.x > 1.5f*-1)
+		if (trigerObjectType == "R" && relativePoint.x > -1.5f)
 		{
 						hasHit = true;
             		rigidbody.drag = 22f;
@@ -230,7 +230,7 @@ public class cgVehicule : MonoBehaviour
 		}
 		
 		// Block if located in DT zone
-		if (trigerObjectType == "D" && relativePoint.x < 5 && relativePoint.x > 2.5f*-1)
+		if (trigerObjectType == "D" && relativePoint.x < 5 && relativePoint.x > -2.5f)
 		{
 						hasHit = true;
             		rigidbody.drag = 22f;
@@ -242,10 +242,10 @@ public class cgVehicule : MonoBehaviour
 		//	Control the car on the pass zone middle lane in scenario 1		
 		if (trigerObjectType == "T" && relativePoint.x > 0 && relativePoint.z < 10 && scenario_id == 0)
 		{
-			GameObject GO_ = (GameObject)GameObject.Find(trigObject.attachedRigidbody.name);
-			cgTrafficLight  _object = (cgTrafficLight)GO_.GetComponent("cgTrafficLight");
+			GameObject trafficLightObject = GameObject.Find(trigObject.attachedRigidbody.name);
+			cgTrafficLight  trafficLight = (cgTrafficLight)trafficLightObject.GetComponent("cgTrafficLight");
 			// Any light state other than 0 stops the car when the light component is enabled.
-			if(_object.Tr_Light_State != 0 && _object.enabled == true)
+			if(trafficLight.Tr_Light_State != 0 && trafficLight.enabled == true)
 			{
 				hasHit = true;
 				rigidbody.drag = 22f;

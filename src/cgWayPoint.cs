@@ -66,8 +66,7 @@ public class cgWayPoint : MonoBehaviour
 			// until ReadWayPointFile has run.
 			if (! isLoad)
 			{
-				Vector3 r = new Vector3(0, 0, 0);
-				return r;
+				return new Vector3(0, 0, 0);
 			}
 			switch (Object_Type)
 			{
@@ -113,8 +112,7 @@ public class cgWayPoint : MonoBehaviour
 			// move any object along its route.
 			if (! isLoad)
 			{
-				Vector3 r = new Vector3(0, 0, 0);
-				return r;
+				return new Vector3(0, 0, 0);
 			}
 			int temp;
 

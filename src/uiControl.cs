@@ -53,8 +53,8 @@ public class uiControl : MonoBehaviour
 
 	
 	//[INPUT]
-	private float blinker_leftCount=1f * -1;
-	private float blinker_rightCount=1f * -1;
+	private float blinker_leftCount=-1f;
+	private float blinker_rightCount=-1f;
 	
 	private float Blinker_Duration = 4;
 	private int indexBlinder=0;
@@ -139,8 +139,6 @@ public class uiControl : MonoBehaviour
 
 	
 	public void  Update (){
-		bool ok = true;
-		
 		fpsKey = Input.GetKeyDown("f");
 		infoKey = Input.GetKeyDown("g");
 		speedKey = Input.GetKeyDown("m");
@@ -163,7 +161,7 @@ public class uiControl : MonoBehaviour
 		}
 
 		//[1]
-		if (fpsKey == ok){
+		if (fpsKey){
 			if (fpsDisplay == 0){
 				fpsDisplay = 1;
 				uiFps.enabled = true;
@@ -175,7 +173,7 @@ public class uiControl : MonoBehaviour
 		}
 
 		//[2]
-		if (sunKey == ok){
+		if (sunKey){
 			if (sunDisplay == 0){
 				sunDisplay = 1;
 				sun.enabled = true;
@@ -187,7 +185,7 @@ public class uiControl : MonoBehaviour
 		}
 		
 		//[3]
-		if (speedKey == ok){
+		if (speedKey){
 			if (speedDisplay == 0){
 				// The static flag on cgDacota3D is set together with uiSpeed, so the two always
 				// switch on and off as a pair.
@@ -203,7 +201,7 @@ public class uiControl : MonoBehaviour
 		}
 		
 		//[4]
-		if (infoKey == ok){
+		if (infoKey){
 			if (infoDisplay == 0){
 				infoDisplay = 1;
 				uiMotorRpm.enabled = true;
@@ -222,7 +220,7 @@ public class uiControl : MonoBehaviour
 		}
 		
 		//[5]
-		if (camKey == ok)
+		if (camKey)
 		{
 			
 			if (overCameraDisplay == 0)
@@ -247,7 +245,7 @@ public class uiControl : MonoBehaviour
 			}	
 		}
 		
-		if (uiFps.enabled == ok){
+		if (uiFps.enabled){
 			// Uses the last frame's time only, e.g. a delta of 0.02 s gives 50.0.
 			float fps = 1 / Time.deltaTime;
 			uiFps.text = fps.ToString("#,##0.0");
